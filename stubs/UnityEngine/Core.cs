@@ -147,7 +147,7 @@ namespace UnityEngine
                     behaviour.awoken = true;
                     Call(behaviour, "Awake");
                 }
-                if (behaviour.on != (behaviour.awoken && behaviour.isActiveAndEnabled))
+                if (behaviour.on != behaviour.isActiveAndEnabled)
                 {
                     behaviour.on = !behaviour.on;
                     Call(behaviour, behaviour.on ? "OnEnable" : "OnDisable");
