@@ -82,6 +82,7 @@ public class TutorialManager : MonoBehaviour
         // Closes the current box first when one is showing, then waits for the close animation.
         if (textBoxDisplayed)
         {
+            textBoxDisplayed = false;
             yield return new WaitForSeconds(0.8f);
             textBox.CloseTextBox();
             yield return new WaitForSeconds(0.3f);

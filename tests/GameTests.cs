@@ -105,10 +105,10 @@ public class GameTests
     [Fact]
     public void TutorialFollowsThePlayersActionsAndEndsWhenTheBubbleIsCollected()
     {
-        Play("scene 2", "wait 1", "down 0", "wait 2");
+        Play("scene 2", "wait 1", "down 0", "up 0", "wait 2");
         TextMeshProUGUI text = Get<TextMeshProUGUI>("Tutorial text");
         Assert.StartsWith("Release left", text.text);
-        Play("up 0", "wait 2");
+        Play("down 0", "up 0", "wait 2");
         Assert.StartsWith("Press right", text.text);
         Assert.False(Obj("Level objects").activeSelf);
 
