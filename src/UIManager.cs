@@ -79,10 +79,9 @@ public class UIManager : MonoBehaviour
 
         homeBtn.SetActive(true);
 
-        bool fail = GameManager.instance.LevelFailed;
-        // The local fail shadows the field, so this.fail refers to the fail panel.
-        this.fail.SetActive(fail);
-        success.SetActive(!fail);
+        bool failed = GameManager.instance.LevelFailed;
+        fail.SetActive(failed);
+        success.SetActive(!failed);
     }
 
     public void DisplayPause(bool display)
